@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/**
+ * Attach this to object frame.
+ * */
+public class DetatchOnDrop : MonoBehaviour
+{
+	
+	public DetatchOnDrop ()
+	{
+	}
+	
+	void Start(){
+		
+	}
+	
+	void FixedUpdate(){
+	}
+}
