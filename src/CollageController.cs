@@ -957,6 +957,8 @@ public class CollageController : MonoBehaviour
 			Destroy(particle);	
 		}
 		
+		Destroy(mSkybox);
+		Destroy(bgparticle);
 		Destroy(this.gameObject);
 	}
 	

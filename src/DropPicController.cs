@@ -339,6 +339,7 @@ public class DropPicController : MonoBehaviour {
 			}
 		} 
 		picset.animation.Play("clip");
+		dropNewPhoto();
         if (++nextDrop >= list_dropPic.Count)
         {
             nextDrop = 0;
@@ -801,7 +802,7 @@ public class DropPicController : MonoBehaviour {
 	private const int CUSTOM_INDEX = 17, CUSTOM_BACKGROUND = 13, CUSTOM_SKY = 20, CUSTOM_SPACE = 21, CUSTOM_WIND = 22, CUSTOM_CONCENTRATION = 23, TILED_FIX = 5, SLIDING_STATE = 2;
 
     /// <summary>
-    /// Destroys the pooled objects and the weather effect, then this controller.
+    /// Destroys the pooled objects, the weather effect and the background, then this controller.
     /// </summary>
     public void terminatTheme()
     {
@@ -820,6 +821,9 @@ public class DropPicController : MonoBehaviour {
             Destroy(particle);
         }
 
+        resetBGParticle();
+        Destroy(bgplane);
+        Destroy(bgCamera);
         Destroy(gameObject);
     }
 

@@ -580,8 +580,8 @@ public class RopeController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The theme tears itself down: drop sets and weather particles are destroyed along with this
-	/// object.
+	/// The theme tears itself down: drop sets, weather particles, background, lever and clear rope
+	/// are destroyed along with this object.
 	/// </summary>
 	public void terminatTheme() {
 		pause = true;
@@ -589,6 +589,10 @@ public class RopeController : MonoBehaviour {
 			Destroy(item);
 		}
 		if (particle != null) Destroy(particle);
+		resetBGParticle();
+		Destroy(bg);
+		Destroy(leveler);
+		Destroy(pullrope);
 		Destroy(gameObject);
 	}
 }
