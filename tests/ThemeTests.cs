@@ -68,9 +68,14 @@ public class ThemeTests {
 		Assert.Equal(scale, plane.transform.localScale);
 	}
 
+	// The set whose Camera001 or Camera002 the main camera stands at; a move ends on x and y alone.
 	static GameObject CurrentSet() {
-		return Play.All("photoCollege_ver4_set").Find(set => (set.transform.GetChild(2).position - Play.Camera).magnitude < 0.05f
-			|| (set.transform.GetChild(0).position - Play.Camera).magnitude < 0.05f);
+		return Play.All("photoCollege_ver4_set").Find(set => At(set.transform.GetChild(2)) || At(set.transform.GetChild(0)));
+	}
+
+	static bool At(Transform camera) {
+		Vector3 d = camera.position - Play.Camera;
+		return System.Math.Abs(d.x) < 0.05f && System.Math.Abs(d.y) < 0.05f;
 	}
 
 	[Fact]

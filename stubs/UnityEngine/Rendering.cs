@@ -51,7 +51,7 @@ namespace UnityEngine {
 				Collider c = go.GetComponent<Collider>();
 				if (c == null || !go.activeInHierarchy) continue;
 				float d = Distance(ray, go.transform.position, go.transform.lossyScale / 2);
-				if (d < best) { best = d; hitInfo.collider = c; hitInfo.distance = d; }
+				if (d < best) { best = d; hitInfo.collider = c; }
 			}
 			return hitInfo.collider != null;
 		}
@@ -103,26 +103,30 @@ namespace UnityEngine {
 		public void SetMatrix(string propertyName, Matrix4x4 value) { matrices[propertyName] = value; }
 	}
 
-	public class Renderer : Component {
-		private Material current;
+	// A component that holds a shared asset, and its own copy of it from first use (a clone shares it again).
+	public abstract class AssetHolder<T> : Component where T : Object {
+		private T current;
 		private bool own;
 
-		public Material sharedMaterial { get { return current; } set { current = value; own = false; } }
+		protected T Shared { get { return current; } set { current = value; own = false; } }
 
-		// The renderer's own copy, made on first use.
-		public Material material {
-			get {
-				if (!own) { current = current == null ? new Material((Shader)null) : new Material(current); own = true; }
-				return current;
-			}
-			set { current = value; own = true; }
+		protected T Own(Func<T> blank) {
+			if (!own) { current = current == null ? blank() : (T)current.Copy(); own = true; }
+			return current;
 		}
+
+		protected void SetOwn(T value) { current = value; own = true; }
 
 		internal override Component CloneTo(GameObject owner) {
-			Renderer r = (Renderer)base.CloneTo(owner);
-			r.own = false;
-			return r;
+			AssetHolder<T> c = (AssetHolder<T>)base.CloneTo(owner);
+			c.own = false;
+			return c;
 		}
+	}
+
+	public class Renderer : AssetHolder<Material> {
+		public Material sharedMaterial { get { return Shared; } set { Shared = value; } }
+		public Material material { get { return Own(() => new Material((Shader)null)); } set { SetOwn(value); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -138,24 +142,8 @@ namespace UnityEngine {
 		public Bounds bounds;
 	}
 
-	public class MeshFilter : Component {
-		private Mesh current;
-		private bool own;
-
-		// Its own mesh, made on first use.
-		public Mesh mesh {
-			get {
-				if (!own) { current = current == null ? new Mesh() : (Mesh)current.Copy(); own = true; }
-				return current;
-			}
-			set { current = value; own = true; }
-		}
-
-		internal override Component CloneTo(GameObject owner) {
-			MeshFilter f = (MeshFilter)base.CloneTo(owner);
-			f.own = false;
-			return f;
-		}
+	public class MeshFilter : AssetHolder<Mesh> {
+		public Mesh mesh { get { return Own(() => new Mesh()); } set { SetOwn(value); } }
 	}
 
 	public enum TextureFormat { RGB24 = 3, ETC_RGB4 = 34 }
