@@ -57,7 +57,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Behaviours()) if (b.started) Call(b, "Update");
 			foreach (Routine r in routines.ToArray()) {
 				if (!routines.Contains(r)) continue;
-				if (r.owner.destroyed || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
+				if (Ended(r)) routines.Remove(r);
 				else if (r.frame < Time.frameCount && Time.time + 1e-4 >= r.resumeAt && !Step(r)) routines.Remove(r);
 			}
 			foreach (GameObject go in objects.ToArray()) {
@@ -96,9 +96,10 @@ namespace UnityEngine {
 			return new Coroutine();
 		}
 
-		internal static void StopInactiveCoroutines() {
-			routines.RemoveAll(r => r.owner.destroyed || !r.owner.gameObject.activeInHierarchy);
-		}
+		internal static void StopInactiveCoroutines() { routines.RemoveAll(Ended); }
+
+		// A coroutine ends with its object's deactivation or destruction.
+		static bool Ended(Routine r) { return r.owner.destroyed || !r.owner.gameObject.activeInHierarchy; }
 
 		static bool Step(Routine r) {
 			try {
