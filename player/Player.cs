@@ -65,7 +65,7 @@ public static class Player {
 
 	// A line an active object: name, world position, forward, local scale, and its texture and floats.
 	static void Show(GameObject go, int depth) {
-		if (!go.activeSelf) return;
+		if (!go.activeInHierarchy) return;
 		Transform t = go.transform;
 		StringBuilder line = new StringBuilder(new string(' ', depth * 2));
 		line.Append(go.name).Append(" position=").Append(Format(t.position)).Append(" forward=").Append(Format(t.forward))

@@ -105,7 +105,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void setBG(string n) {
-		flg_bg = int.Parse(n);
+		flg_bg = int.Parse(n.Replace("bg", string.Empty));
 		sendToTheme("changeBg", flg_bg);
 	}
 

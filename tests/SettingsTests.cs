@@ -37,6 +37,8 @@ public class SettingsTests {
 		Assert.Equal(0, GameController.flg_particleOption);
 		Assert.Null(Play.Find("CollageLeaveParticle(Clone)"));
 		Assert.Equal(10, Play.Find("CollageFlowerParticle(Clone)").GetComponent<ParticleEmitter>().maxEmission);
+		Play.Run("click bg1", "wait 0.1");
+		Assert.Equal("bgtex1", Play.Find("photoCollege_bgs(Clone)").renderer.material.mainTexture.name);
 
 		Vector3 camera = Play.Camera;
 		Play.Run("click display mode", "wait 3");
