@@ -92,13 +92,15 @@ public class AndroidSim : MonoBehaviour {
             GameObject picDropController = GameObject.Find("PicDropController(Clone)");
 			// Payload is "x,value": x is a random fraction of screen width in 0..1, and the
 			// integer is -20 to -2 because Random.Range excludes its int maximum.
-			picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(-20, -1).ToString()));
+			if (picDropController != null)
+				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(-20, -1).ToString()));
         }
 
 		if (GUI.Button(new Rect(200, 180, 100, 20), "flickdown")) {
 			GameObject picDropController = GameObject.Find("PicDropController(Clone)");
 			// Same payload as flickup, but the integer ranges from 225 to 314.
-			picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(225,315).ToString()));
+			if (picDropController != null)
+				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(225,315).ToString()));
 		}
 		
         if (GUI.Button(new Rect(150, 160, 100, 20), "unbought")) {
@@ -135,7 +137,7 @@ public class AndroidSim : MonoBehaviour {
         if (GUI.Button(new Rect(350, 60, 100, 20), "swipe left")) {
             if (slideshowController == null)
                 slideshowController = GameObject.Find("SlideshowController(Clone)");
-            if (cOffset < 1) {
+            if (cOffset < 1 && slideshowController != null) {
                 // cOffset is increased before sending, so presses send 0.25, 0.5, 0.75 and 1;
                 // quarter steps stay exact in float, so the check stops at exactly 1.
                 slideshowController.SendMessage("resetCameraPosition", cOffset += 0.25f);
@@ -146,7 +148,7 @@ public class AndroidSim : MonoBehaviour {
         if (GUI.Button(new Rect(450, 60, 100, 20), "swipe right")) {
             if (slideshowController == null)
                 slideshowController = GameObject.Find("SlideshowController(Clone)");
-            if (cOffset > 0) {
+            if (cOffset > 0 && slideshowController != null) {
                 // Steps back down by 0.25, never sending below 0.
                 slideshowController.SendMessage("resetCameraPosition", cOffset -= 0.25f);
             }

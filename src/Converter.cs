@@ -36,13 +36,14 @@ public class Converter
 		
 		// FileMode.Create overwrites any existing file of that name.
 		FileStream file = File.Open(dir + "/" + name, FileMode.Create);
-		
-		byte [] bytes = tex.EncodeToPNG();
-		
-		BinaryWriter binary = new BinaryWriter(file);
-		
-		binary.Write(bytes);
-		
-		file.Close ();
+		try {
+			byte [] bytes = tex.EncodeToPNG();
+			
+			BinaryWriter binary = new BinaryWriter(file);
+			
+			binary.Write(bytes);
+		} finally {
+			file.Close ();
+		}
 	}
 }

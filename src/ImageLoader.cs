@@ -23,13 +23,15 @@ public class ImageLoader : MonoBehaviour
     {
 
         string ext = (extension == Extension.JPG) ? ".jpg" : ".png";
+        texList.Clear();
+        texListLD.Clear();
 
         for (int i = 0; i < 4; i++)
         {
             // Stops early when fewer than four addresses are given. addrLD needs at least as many
             // entries as addr.
             if (i >= addr.Count) break;
-            if (File.Exists(addr[i] + ext))
+            if (File.Exists(addr[i] + ext) && File.Exists(addrLD[i] + ext))
             {
                 //HD image loading
                 Texture2D tex = new Texture2D(1024, 1024, TextureFormat.ETC_RGB4, false);

@@ -212,8 +212,9 @@ public class RopeController : MonoBehaviour {
 	}
 
 	public void pullLeveler(string s) {
-		// Ignored while the lever is still moving or when there are no textures to show.
-		if (leveler.animation.isPlaying) return;
+		// Ignored while the lever is still moving, while drops are blocked after a clear, or when
+		// there are no textures to show.
+		if (leveler.animation.isPlaying || disableRopeDrop) return;
 		if (GameController.texList.Count == 0) return;
 		leveler.animation.Play();
 		InstantiatePicture();
@@ -295,7 +296,7 @@ public class RopeController : MonoBehaviour {
 	IEnumerator autoRopeLoop() {
 		while(true) {
 			yield return new WaitForSeconds(changeTime);
-			if (Mode_autoPicDrop) InstantiatePicture();
+			if (Mode_autoPicDrop && !disableRopeDrop) InstantiatePicture();
 		}
 	}
 

@@ -84,6 +84,9 @@ public class StaticTexture : MonoBehaviour {
 				// build new mesh
 				mesh = new Mesh();
 				// new vertices
+				if( !renderCamera ){
+					renderCamera = Camera.main;
+					}
 				var verts = new Vector3[4];
 				verts[0] = renderCamera.ViewportToWorldPoint( new Vector3( 0, 0, 10 ) );
 				verts[1] = renderCamera.ViewportToWorldPoint( new Vector3( 0, 1, 10 ) );

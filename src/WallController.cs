@@ -83,7 +83,7 @@ public class WallController : MonoBehaviour {
 
         string time = getDaytime();
 
-        if (PlayerPrefs.GetInt("autoSceneSwitch", 1) == 1) {
+        if (PlayerPrefs.GetInt("autoSceneSwitch", 1) == 0) {
             season = PlayerPrefs.GetString("prefSeason", "winter");
             winterSpring = season.Equals("winter") ? "winter" : "spring";
             time = PlayerPrefs.GetString("prefDaytime", "night");
@@ -209,7 +209,7 @@ public class WallController : MonoBehaviour {
                 particle = (GameObject)Resources.Load("FlowerParticle");
                 break;
             default:
-                Resources.UnloadAsset(particle);
+                particle = null;
                 break;
         }
         // Runs for every value of p, so assets left unreferenced are released each call.

@@ -194,8 +194,9 @@ public class textureLoader : MonoBehaviour {
         } else { //user selected pictures
             mainTex.LoadImage(GameController.GetBytesFromFile(GameController.address_img[GameController.list_random[GameController.texCounter]]));
             renderer.material.mainTexture = mainTex;
-            // Assets no longer referenced are released two seconds later.
-            StartCoroutine(unloadResourceInSet(2));
+            // Assets no longer referenced are released two seconds later, by the controller, as
+            // resetPicture deactivates this slide and would end its coroutine.
+            GameObject.Find("SlideshowController(Clone)").GetComponent<SlideShowController>().StartCoroutine(unloadResourceInSet(2));
         }
         return true;
     }

@@ -21,8 +21,9 @@ public class OtherTests {
 		Assert.DoesNotContain("android", Play.Output.ToString());
 		Play.Run("send wall shootRay 240,400");
 		Assert.Contains("wallInstance.startAlarmIntent()", Play.Output.ToString());
+		PlayerPrefs.SetInt("autoSceneSwitch", 0);
 		Play.Run("send wall changeScene", "send wall printChildNames layers", "send wall printPref prefSeason");
-		Assert.Contains("season: winter, weather: 0, daytime: night, autochange: 1", Play.Output.ToString());
+		Assert.Contains("season: winter, weather: 0, daytime: night, autochange: 0", Play.Output.ToString());
 		Assert.Contains("0: l0\n1: l1\n", Play.Output.ToString().Replace("\r", ""));
 		Assert.Contains("nothing match key", Play.Output.ToString());
 	}
@@ -34,13 +35,13 @@ public class OtherTests {
 		Play.Pictures("ld", new[] { 32, 16, 32, 32 });
 		ImageLoader.texList.Clear();
 		ImageLoader.texListLD.Clear();
-		File.WriteAllLines("test.scene", new[] { "loader ImageLoader addr=hd/p00,hd/p01,hd/p05 addrLD=ld/p00,ld/p01,ld/p05 extension=PNG",
+		File.WriteAllLines("test.scene", new[] { "loader ImageLoader addr=hd/p00,hd/p01,hd/p05,hd/p01 addrLD=ld/p00,ld/p05,ld/p05,ld/p01 extension=PNG",
 			"panel1 ImageLooper MeshRenderer", "panel2 ImageLooper MeshRenderer", "panels Controller ImageBlocks=panel2 IsHD=false" });
 		Play.Run("scene test.scene", "wait 0.1");
 		Vector3 forward = Play.Find("panel1").transform.forward;
 		Play.Run("wait 31");
-		Assert.Equal(new[] { 64, 64 }, ImageLoader.texList.ConvertAll(t => t.width));
-		Assert.Equal(new[] { 32, 32 }, ImageLoader.texListLD.ConvertAll(t => t.width));
+		Assert.Equal(new[] { 32, 64 }, ImageLoader.texList.ConvertAll(t => t.height));
+		Assert.Equal(new[] { 16, 32 }, ImageLoader.texListLD.ConvertAll(t => t.height));
 		Assert.Contains("File doesn't exist", Play.Output.ToString());
 		Assert.NotEqual(forward, Play.Find("panel1").transform.forward);
 		Assert.Contains(Play.Find("panel1").renderer.sharedMaterial.mainTexture, ImageLoader.texList);

@@ -181,6 +181,10 @@ public class ThemeTests {
 		float y = set.transform.position.y;
 		Play.Run("send RopeController(Clone) shootRay 240,300", "wait 1");
 		Assert.True(set.transform.position.y > y + 5);
+		y = set.transform.position.y;
+		Play.Run("send RopeController(Clone) shootRay 60,640", "wait 0.1");
+		Assert.False(Play.Find("rope_leveler(Clone)").animation.isPlaying);
+		Assert.True(set.transform.position.y > y);
 		Play.Run("wait 1.5");
 		Assert.False(set.activeSelf);
 		Play.Run("send RopeController(Clone) dropPicture", "wait 0.1");

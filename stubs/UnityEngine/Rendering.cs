@@ -170,8 +170,9 @@ namespace UnityEngine {
 			return t;
 		}
 
-		// Decodes a PNG or JPEG and takes the picture's size.
+		// Decodes a PNG or JPEG and takes the picture's size; no data throws, as in the engine.
 		public bool LoadImage(byte[] data) {
+			if (data == null) throw new ArgumentNullException("data");
 			StbImageSharp.ImageResult image;
 			try {
 				image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
