@@ -33,8 +33,6 @@ public class OtherTests {
 		Play.Start();
 		Play.Pictures("hd", new[] { 64, 32, 64, 64 });
 		Play.Pictures("ld", new[] { 32, 16, 32, 32 });
-		ImageLoader.texList.Clear();
-		ImageLoader.texListLD.Clear();
 		File.WriteAllLines("test.scene", new[] { "loader ImageLoader addr=hd/p00,hd/p01,hd/p05,hd/p01 addrLD=ld/p00,ld/p05,ld/p05,ld/p01 extension=PNG",
 			"panel1 ImageLooper MeshRenderer", "panel2 ImageLooper MeshRenderer", "panels Controller ImageBlocks=panel2 IsHD=false" });
 		Play.Run("scene test.scene", "wait 0.1");
