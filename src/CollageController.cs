@@ -409,7 +409,7 @@ public class CollageController : MonoBehaviour
 		if(go != collage)
 		{
 			foreach(GameObject p in list_photos[count]) {
-				p.AddComponent<FadeAayV3>();
+				p.AddComponent<FadeAwayV3>();
 			}
 		}
 	}

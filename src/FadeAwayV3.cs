@@ -4,7 +4,7 @@ using UnityEngine;
 /// Fades its photo's material out in a second, then hides the photo, gives the material back its
 /// full alpha and removes itself, so the photo shows whole when it is shown again.
 /// </summary>
-public class FadeAayV3 : MonoBehaviour {
+public class FadeAwayV3 : MonoBehaviour {
 	private Material material;
 
 	void Start() {
