@@ -181,7 +181,7 @@ public class DropPicController : MonoBehaviour {
 		list_sa = GameController.getRandomPic(autoScrollClips.Count, autoScrollClips.Count);
 		
 		// Sets the first swipe target one deltaX in front of the start.
-		onOffsetChanged(0);
+		onOffsetChanged(FRONT);
 	}
 	
 	private List<GameObject> list_flick, list_dropPic;
@@ -531,18 +531,17 @@ public class DropPicController : MonoBehaviour {
         yield return new WaitForSeconds(time);
         if (swipMode)
         {
-            // DROP_X is used as the z coordinate here.
-            createPicset(new Vector3(camera.transform.position.x, DROP_Y, DROP_X));
+            createPicset(new Vector3(camera.transform.position.x, DROP_Y, DROP_Z));
         }
         else
         {
             if (rewind)
             {
-                createPicset(new Vector3(camera.transform.position.x - 5, DROP_Y, DROP_X));
+                createPicset(new Vector3(camera.transform.position.x - 5, DROP_Y, DROP_Z));
             }
             else
             {
-                createPicset(new Vector3(camera.transform.position.x + 5, DROP_Y, DROP_X));
+                createPicset(new Vector3(camera.transform.position.x + 5, DROP_Y, DROP_Z));
             }
         }
     }
@@ -553,7 +552,7 @@ public class DropPicController : MonoBehaviour {
 
         // Values of 24 and above mean a user tiled image from tiledBgAddress. If no address is
         // set, background 18 is used.
-        if (number >= DIFFERENCE_NUMBERS)
+        if (number >= TILED_USER_IMAGE)
         {
             if (GameController.tiledBgAddress.Equals(String.Empty))
             {
@@ -796,8 +795,8 @@ public class DropPicController : MonoBehaviour {
 	private int loadcounter = 0, nextTex = 0;
 	
 	private const float MAX_OFFSET = 7, CAMERA_Z_POSITION = -10, CAMERA_Y_POSITION = 12, DIFFERENCE_Z = 3,
-        PORTRAIT = 11.076f, LANDSCAPE = 13.953f, DROP_X = 0, DROP_Y = 0.5f, COLLASPE_TRIG = 416, SPEED_RATE = 0.00362f,
-        TRAVEL_LENGTH = 389, ANIMATE_SPEED = 0.3f, DIFFERENCE_Y = 1.95f, DIFFERENCE_NUMBERS = 24;
+        PORTRAIT = 11.076f, LANDSCAPE = 13.953f, DROP_Z = 0, DROP_Y = 0.5f, COLLASPE_TRIG = 416, SPEED_RATE = 0.00362f,
+        TRAVEL_LENGTH = 389, ANIMATE_SPEED = 0.3f, DIFFERENCE_Y = 1.95f, TILED_USER_IMAGE = 24;
 
 	private const int CUSTOM_INDEX = 17, CUSTOM_BACKGROUND = 13, CUSTOM_SKY = 20, CUSTOM_SPACE = 21, CUSTOM_WIND = 22, CUSTOM_CONCENTRATION = 23, TILED_FIX = 5, SLIDING_STATE = 2;
 
