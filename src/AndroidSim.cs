@@ -93,14 +93,14 @@ public class AndroidSim : MonoBehaviour {
 			// Payload is "x,value": x is a random fraction of screen width in 0..1, and the
 			// integer is -20 to -2 because Random.Range excludes its int maximum.
 			if (picDropController != null)
-				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(-20, -1).ToString()));
+				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / Screen.width).ToString() + "," + UnityEngine.Random.Range(-20, -1).ToString()));
         }
 
 		if (GUI.Button(new Rect(200, 180, 100, 20), "flickdown")) {
 			GameObject picDropController = GameObject.Find("PicDropController(Clone)");
 			// Same payload as flickup, but the integer ranges from 225 to 314.
 			if (picDropController != null)
-				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / (float)Screen.width).ToString() + "," + UnityEngine.Random.Range(225,315).ToString()));
+				picDropController.SendMessage("flick", ( ((float)UnityEngine.Random.Range(0, Screen.width) / Screen.width).ToString() + "," + UnityEngine.Random.Range(225,315).ToString()));
 		}
 		
         if (GUI.Button(new Rect(150, 160, 100, 20), "unbought")) {

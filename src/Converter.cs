@@ -19,13 +19,13 @@ public class Converter
 	    Texture2D result=new Texture2D(targetWidth,targetHeight,TextureFormat.RGB24, false);
 	    Color[] rpixels=result.GetPixels(0);
 	    // The source width cancels, so incX is 1/targetWidth, a UV step per output pixel.
-	    float incX=(1.0f/(float)source.width)*((float)source.width/targetWidth);
-	    float incY=(1.0f/(float)source.height)*((float)source.height/targetHeight);
+	    float incX=(1.0f/source.width)*((float)source.width/targetWidth);
+	    float incY=(1.0f/source.height)*((float)source.height/targetHeight);
 	    for(int px=0; px<rpixels.Length;px++) {
 	        // px maps to column px % targetWidth and row px / targetWidth; e.g. width 4, px 9 is
 	        // column 1, row 2.
-	        rpixels[px] = source.GetPixelBilinear(incX*((float)px%targetWidth),
-	            incY*((float)Mathf.Floor((float)(px/targetWidth))));
+	        rpixels[px] = source.GetPixelBilinear(incX*(px%targetWidth),
+	            incY*Mathf.Floor(px/targetWidth));
 	    }
 	    result.SetPixels(rpixels,0);
 	    result.Apply();

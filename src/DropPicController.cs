@@ -695,8 +695,7 @@ public class DropPicController : MonoBehaviour {
 		// -10.
 		String[] values = param.Split(new char[]{','});
 		float cameraMin = float.Parse(values[0])*screenLength-screenHalf;
-		Vector3 check = camera.transform.position;
-		float positionX = cameraMin + check.x;
+		float positionX = cameraMin + camera.transform.position.x;
 		float velocity = float.Parse(values[1]);
 		Vector3 position = new Vector3(positionX, 0, 0);
 		

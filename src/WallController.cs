@@ -62,7 +62,7 @@ public class WallController : MonoBehaviour {
     void calculateBounds() {
         // bound is how far the camera may move either side of centre, and it shrinks as the screen
         // gets wider. Example: a 480x800 screen gives 8.8446 - 0.6 * 3.3999 ≈ 6.80.
-        bound = 8.8446f - (float)Screen.width / (float)Screen.height * 3.3999f;
+        bound = 8.8446f - (float)Screen.width / Screen.height * 3.3999f;
     }
 
     void callAndroid(string method) {
