@@ -166,7 +166,7 @@ public class CollageController : MonoBehaviour
 
 		// Further pictures are streamed in only when more than 16 addresses exist, one every 6
 		// seconds.
-		if (!GameController.flg_defaultPic && GameController.address_img.Count > 16) {
+		if (!GameController.flg_defaultPic && GameController.address_img.Count > GameController.CACHED_PICTURES) {
 			StartCoroutine(texLoadingLoop(6));
 		}
 

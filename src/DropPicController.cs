@@ -43,7 +43,7 @@ public class DropPicController : MonoBehaviour {
 			addParticleEffect(GameController.flg_particle, GameController.flg_particleOption);	
 		}
 		
-		if(!GameController.flg_defaultPic && GameController.imageCount > 16){
+		if(!GameController.flg_defaultPic && GameController.imageCount > GameController.CACHED_PICTURES){
 			StartCoroutine(texLoadingLoop(2));	
 		}
 		

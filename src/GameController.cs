@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour {
 	public static string tiledBgAddress = string.Empty;
 	public static bool flg_trial;
 
-	private const int CACHED_PICTURES = 16;
+	public const int CACHED_PICTURES = 16;
 	private static readonly string[] THEMES = { "SlideshowController", "CollageController", "PicDropController", "RopeController" };
 
 	private int currentTheme, runningTheme;

@@ -48,7 +48,7 @@ public class RopeController : MonoBehaviour {
 		setSpeed(GameController.flg_time*0.2f);
 		Mode_autoPicDrop = GameController.flg_autorope == 0;
 		StartCoroutine(autoRopeLoop());
-		if (!GameController.flg_defaultPic && GameController.address_img.Count >16) {
+		if (!GameController.flg_defaultPic && GameController.address_img.Count > GameController.CACHED_PICTURES) {
 			StartCoroutine(texLoadingLoop(2));
 		}
 		setLeveler(GameController.flg_levler_visibility);
